@@ -44,6 +44,7 @@ namespace AlarmManager
 
                     string[] alarmTimeTicks = sr.ReadToEnd().Split(new char[] { '\r', '\n' }, StringSplitOptions.RemoveEmptyEntries);
                     EventArgsAlarmGroupInfo egi = new EventArgsAlarmGroupInfo(groupid, rarea, rdev, horizon, verical, analyzecount);
+                    egi.AlarmOperate = alarmOperate;
                     foreach (string tick in alarmTimeTicks)
                     {
                         long ticklong;
@@ -75,7 +76,7 @@ namespace AlarmManager
                     if (!int.TryParse(sr.ReadLine(), out frameIndex)) return null;
                     long alarmTimeTick;
                     if (!long.TryParse(sr.ReadLine(), out alarmTimeTick)) return null;
-                    string[] rects = sr.ReadToEnd().Split('\n');
+                    string[] rects = sr.ReadToEnd().Split(new char[] { '\r', '\n' }, StringSplitOptions.RemoveEmptyEntries);
                     Rectangle[] rectsAll = new Rectangle[rects.Length];
                     int[] rectType = new int[rects.Length];
                     for (int i = 0; i < rects.Length; i++)

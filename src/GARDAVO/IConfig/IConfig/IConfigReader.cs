@@ -1,0 +1,7 @@
+namespace IConfig
+{
+    public interface IConfigReader
+    {
+        DeviceConfig this[string area, string device] { get; }
+    }
+}
