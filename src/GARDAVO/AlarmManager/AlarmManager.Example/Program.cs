@@ -4,7 +4,6 @@ using IAlarm;
 
 namespace AlarmManager.Example
 {
-    // Saves a group of two alarms for the area and device on the command line, then reads that day's groups back.
     public static class Program
     {
         public static void Main(string[] args)

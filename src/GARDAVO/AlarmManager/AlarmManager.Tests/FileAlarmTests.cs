@@ -29,6 +29,7 @@ namespace AlarmManager.Tests
         {
             DateTime groupTime = new DateTime(2001, 2, 3, 4, 5, 6, 7);
             WriteGroup(groupTime);
+            new FileAlarmWriter().Write(reader.ReadGroups("Area1", "Camera1", groupTime.Date)[0]);
             string folder = "Event/Area1/Camera1/20010203/040506007/";
             string first = groupTime.Ticks.ToString(), second = groupTime.AddMilliseconds(100).Ticks.ToString();
             Assert.Equal(new string[] { first, "Area1", "Camera1", "30", "-5", "12", "2", first, second }, File.ReadAllLines(folder + "040506007.grp"));

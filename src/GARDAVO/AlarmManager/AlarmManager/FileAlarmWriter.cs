@@ -60,6 +60,7 @@ namespace AlarmManager
                         }
                     }
                 }
+                else foreach (DateTime time in group.AlarmTimes) sw.WriteLine(time.Ticks);
             }
         }
 
