@@ -34,16 +34,16 @@ namespace AlarmManager
                     if (!long.TryParse(sr.ReadLine(), out groupid)) continue;
                     string rarea = sr.ReadLine();
                     string rdev = sr.ReadLine();
-                    short horizon, verical;
+                    short horizon, vertical;
                     if (!short.TryParse(sr.ReadLine(), out horizon)) continue;
-                    if (!short.TryParse(sr.ReadLine(), out verical)) continue;
+                    if (!short.TryParse(sr.ReadLine(), out vertical)) continue;
 
                     int analyzecount, alarmOperate;
                     if (!int.TryParse(sr.ReadLine(), out analyzecount)) continue;
                     if (!int.TryParse(sr.ReadLine(), out alarmOperate)) continue;
 
                     string[] alarmTimeTicks = sr.ReadToEnd().Split(new char[] { '\r', '\n' }, StringSplitOptions.RemoveEmptyEntries);
-                    EventArgsAlarmGroupInfo egi = new EventArgsAlarmGroupInfo(groupid, rarea, rdev, horizon, verical, analyzecount);
+                    EventArgsAlarmGroupInfo egi = new EventArgsAlarmGroupInfo(groupid, rarea, rdev, horizon, vertical, analyzecount);
                     egi.AlarmOperate = alarmOperate;
                     foreach (string tick in alarmTimeTicks)
                     {
