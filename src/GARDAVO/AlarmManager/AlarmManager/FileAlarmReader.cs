@@ -96,8 +96,7 @@ namespace AlarmManager
                     Bitmap map = null;
                     if (File.Exists(framePath)) map = Image.FromFile(framePath) as Bitmap;
 
-                    AlarmInfo info = new AlarmInfo(groupid, frameIndex, map, new DateTime(alarmTimeTick), rectsAll, rectType);
-                    return info;
+                    return new AlarmInfo(groupid, frameIndex, map, new DateTime(alarmTimeTick), rectsAll, rectType);
                 }
                 catch
                 {

@@ -27,10 +27,10 @@ namespace AlarmManager
                 sw.WriteLine(group.GroupID);
                 sw.WriteLine(group.Area);
                 sw.WriteLine(group.Device);
-                sw.WriteLine((int)group.HorizonAngle);
-                sw.WriteLine((int)group.VerticalAngle);
+                sw.WriteLine(group.HorizonAngle);
+                sw.WriteLine(group.VerticalAngle);
                 sw.WriteLine(group.AnalyzeCount);
-                sw.WriteLine((int)group.AlarmOperate);
+                sw.WriteLine(group.AlarmOperate);
 
                 if (!dirExists)
                 {
